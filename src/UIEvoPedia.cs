@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Encyclopedia window, refreshed each time it is opened.
+/// </summary>
+public class UIEvoPedia : UIBaseWindow
+{
+    public GameObject evoContainer;
+
+    public override void OnEnable()
+    {
+        RefreshWidgets();
+        base.OnEnable();
+    }
+    
+    public void RefreshWidgets()
+    {
+		// Includes inactive widgets so that every entry is updated.
+		foreach (UIEvopediaWidget buyEvoWidget in evoContainer.GetComponentsInChildren(typeof(UIEvopediaWidget), true))
+		{
+			buyEvoWidget.RefreshWidget();
+		}
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Message window with no logic beyond its base window.
+/// </summary>
+public class UIMessageTutorialBranch : UIBaseWindow
+{
+}
