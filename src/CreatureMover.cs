@@ -151,7 +151,7 @@ public class CreatureMover : MonoBehaviour
             coinSpawnCooldown = 3f;
         }
 
-        if (Time.time - coinSpawnTime >= coinSpawnCooldown && creatureLevel > 0 && _gameController._dataManager.tutorialStep > TutorialStep.clickCreature)
+        if (Time.time - coinSpawnTime >= coinSpawnCooldown && creatureLevel > 0 && _gameController._dataManager.tutorialStep > TutorialStep.clickEgg)
         {
             _gameController.AddCoins(CPScurrent * coinSpawnCooldown);
             coinSpawnTime = Time.time;
@@ -321,7 +321,7 @@ public class CreatureMover : MonoBehaviour
         if (IsUiActive()) return;
 
         if (isTransferring) return;
-        if (_gameController._dataManager.tutorialStep < TutorialStep.combine) return;
+        if (_gameController._dataManager.tutorialStep < TutorialStep.mergeCreature) return;
         if (isDragging == false)
         {
             if (Vector2.Distance(pickupPoint, Camera.main.ScreenToWorldPoint(Input.mousePosition)) > 0.1f)

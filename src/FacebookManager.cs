@@ -118,7 +118,7 @@ public class FacebookManager : MonoBehaviour
     void CheckRemoteSave()
     {
         var client = new HttpClient();
-        client.Get(new Uri("http://203.0.113.10:5432/evol?user_id=" + userId), HttpCompletionOption.AllResponseContent, r =>
+        client.Get(new Uri(PersistentDataManager.serverUrl + "?user_id=" + userId), HttpCompletionOption.AllResponseContent, r =>
         {
             if (r.HasContent)
             {

@@ -475,7 +475,7 @@ public class GameController : MonoBehaviour {
             return;
         }
 
-        if(PersistentDataManager.Instance.tutorialStep >= TutorialStep.second_evo_merged) {
+        if(PersistentDataManager.Instance.tutorialStep >= TutorialStep.beforeClickShop) {
             PopulateEggsAfterSleep();
         }
 

@@ -128,7 +128,7 @@ public class GameLoader : MonoBehaviour
     public void Get()
     {
         HttpClient client = new HttpClient();
-        client.Get(new System.Uri("http://203.0.113.10:5432/evol" + "?user_id=" + _dataManager.FBInfo.userId), HttpCompletionOption.AllResponseContent, r =>
+        client.Get(new System.Uri(PersistentDataManager.serverUrl + "?user_id=" + _dataManager.FBInfo.userId), HttpCompletionOption.AllResponseContent, r =>
         {
             if (r.HasContent)
             {

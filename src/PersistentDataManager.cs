@@ -132,6 +132,9 @@ public class PersistentDataManager : MonoBehaviour
 
     string fileName;
 
+    //remote save server, set by the host
+    public static string serverUrl = "http://203.0.113.10:5432/evol";
+
     public static PersistentDataManager Instance
     {
         get
@@ -280,7 +283,7 @@ public class PersistentDataManager : MonoBehaviour
     {
         HttpClient client = new HttpClient();
         StringContent content = new StringContent(json);
-        client.Post(new System.Uri("http://203.0.113.10:5432/evol?user_id=" + FBInfo.userId), content, HttpCompletionOption.AllResponseContent,
+        client.Post(new System.Uri(serverUrl + "?user_id=" + FBInfo.userId), content, HttpCompletionOption.AllResponseContent,
                 response => {
                     var s = response.ReadAsString();
                 },

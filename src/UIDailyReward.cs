@@ -7,14 +7,6 @@ using Evolution;
 /// <summary>
 /// What a calendar day pays out.
 /// </summary>
-public enum DailyRewardType
-{
-    coins,
-    gems,
-    gemvault,
-    creature
-}
-
 public class UIDailyReward : UIBaseWindow
 {
     public struct DailyRewardStruct

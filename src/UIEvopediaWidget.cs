@@ -43,7 +43,7 @@ public class UIEvopediaWidget : MonoBehaviour
 		// the same level.
 		if (evoLevel < GameController.instance._dataManager.creaturesInvent.Length)
 		{
-			if ((branch == BranchType.nature && GameController.instance._dataManager.creaturesInvent[evoLevel])
+			if ((branch == BranchType.science && GameController.instance._dataManager.creaturesInvent[evoLevel])
 				|| (branch == BranchType.culture && GameController.instance._dataManager.creaturesInventCulture[evoLevel])
 				|| (branch == BranchType.war && GameController.instance._dataManager.creaturesInventWar[evoLevel])) {
 			

@@ -1,0 +1,79 @@
+// Stand-in for the Firebase SDK's Firebase.DynamicLinks: the host raises a link with RaiseLink(url); it reaches the DynamicLinkReceived handlers on the main thread at the next frame, or is held until a handler subscribes.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using CI.HttpClient.Core;
+using UnityEngine;
+
+namespace Firebase.DynamicLinks
+{
+    public class ReceivedDynamicLink
+    {
+        public Uri Url;
+    }
+
+    public class ReceivedDynamicLinkEventArgs : EventArgs
+    {
+        public ReceivedDynamicLink ReceivedDynamicLink;
+    }
+
+    public static class DynamicLinks
+    {
+        static readonly object gate = new object();
+        static EventHandler<ReceivedDynamicLinkEventArgs> handlers;
+        static readonly List<string> held = new List<string>();
+
+        // Scripts subscribe from a worker thread (inside the dependency check's ContinueWith).
+        public static event EventHandler<ReceivedDynamicLinkEventArgs> DynamicLinkReceived
+        {
+            add
+            {
+                lock (gate)
+                {
+                    handlers += value;
+                    Monitor.PulseAll(gate);
+                    foreach (string url in held)
+                    {
+                        MainThreadDispatcher.Instance.Enqueue(() => Deliver(url));
+                    }
+                    held.Clear();
+                }
+            }
+            remove
+            {
+                lock (gate)
+                {
+                    handlers -= value;
+                }
+            }
+        }
+
+        // Host side: a dynamic link opened the app.
+        public static void RaiseLink(string url)
+        {
+            Debug.Log("[Firebase] dynamic link " + url);
+            MainThreadDispatcher.NextFrame(() => Deliver(url));
+        }
+
+        static void Deliver(string url)
+        {
+            EventHandler<ReceivedDynamicLinkEventArgs> current;
+            lock (gate)
+            {
+                // The script's subscription may still be on its way from a worker thread.
+                if (handlers == null && FirebaseApp.dependencyCheckStarted)
+                {
+                    Monitor.Wait(gate, 1000);
+                }
+                current = handlers;
+                if (current == null)
+                {
+                    held.Add(url);
+                    Debug.Log("[Firebase] dynamic link held until a handler subscribes: " + url);
+                    return;
+                }
+            }
+            current(null, new ReceivedDynamicLinkEventArgs { ReceivedDynamicLink = new ReceivedDynamicLink { Url = new Uri(url) } });
+        }
+    }
+}
