@@ -60,12 +60,11 @@ public class AdMobManager : MonoBehaviour
   }
 
   /// <summary>
-  /// A failed load triggers the Unity Ads fallback immediately, even when no ad was requested by
-  /// the player.
+  /// A failed load shows nothing by itself; ShowAd hands an unloaded ad to the fallback when the
+  /// player asks for one.
   /// </summary>
   public void HandleRewardedAdFailedToLoad(object sender, AdErrorEventArgs args)
   {
-    AdManager.instance.HandleNoVideoLoadedMessage(AdSourceType.adMob);
   }
 
   public void HandleRewardedAdOpening(object sender, EventArgs args)

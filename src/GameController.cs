@@ -797,12 +797,11 @@ public class GameController : MonoBehaviour {
                 CreatureMover foundCreature = creatureObject.GetComponent<CreatureMover>();
                 if (foundCreature.creatureId != cMover.creatureId) {
                     if (foundCreature.creatureLevel == cMover.creatureLevel) {
-                        // A merge out of a world's last level spawns into the next world. Only
-                        // worldData[1] is checked here for fullness.
+                        // A merge out of a world's last level spawns into the next world.
                         if (Utils.IsCreatureLastInWorld(cMover.creatureLevel)) {
                             // This check only refuses the merge; no room message is shown in
                             // auto-merge.
-                            if (PersistentDataManager.Instance.worldData[1].creaturesNum >= PersistentDataManager.Instance.maxCreaturesNum) {
+                            if (PersistentDataManager.Instance.worldData[worldLocation + 1].creaturesNum >= PersistentDataManager.Instance.maxCreaturesNum) {
                                 return false;
                             }
                         }
@@ -1737,6 +1736,7 @@ public class GameController : MonoBehaviour {
             upgradeWorld4Step = PersistentDataManager.Instance.upgradesData.upgradeWorld4Step,
             upgradeWorld5Step = PersistentDataManager.Instance.upgradesData.upgradeWorld5Step,
             upgradeWorld6Step = PersistentDataManager.Instance.upgradesData.upgradeWorld6Step,
+            upgradeWorld7Step = PersistentDataManager.Instance.upgradesData.upgradeWorld7Step,
             upgradeComboLine = PersistentDataManager.Instance.upgradesData.upgradeComboLine,
             upgradeComboMult = PersistentDataManager.Instance.upgradesData.upgradeComboMult,
             upgradeCost = PersistentDataManager.Instance.upgradesData.upgradeCost,
@@ -1766,6 +1766,7 @@ public class GameController : MonoBehaviour {
                 if (creatureObject != null) {
                     Destroy(creatureObject);
                 }
+                creaturesArray[world, creaturePos] = creaturesArrayCulture[world, creaturePos] = creaturesArrayWar[world, creaturePos] = null;
             }
         }
 

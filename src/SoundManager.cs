@@ -78,7 +78,7 @@ public class SoundManager : MonoBehaviour {
     {
         Sound s = getSound(soundName);
         lastMusic = s;
-        if (s != null && !PersistentDataManager.Instance.soundMuted)
+        if (s != null && !PersistentDataManager.Instance.musicMuted)
         {
             SetMusicVolume(PersistentDataManager.Instance.musicVolume);
             lastMusic.PlayMusic();

@@ -139,8 +139,8 @@ public class UIBuyEvoWidget : MonoBehaviour
 			gameObject.SetActive(true);
 		}
 
-		// The ad offer appears only on the highest level shown (evoMaxLevel - 3).
-		if (_gameController._dataManager.evoMaxLevel - 3 == evoLevel)
+		// The ad offer appears only on the highest level shown (evoMaxLevel - 2).
+		if (_gameController._dataManager.evoMaxLevel - 2 == evoLevel)
 		{
 			watchAdButton.gameObject.SetActive(true);
 			watchAdButton.OnStart();

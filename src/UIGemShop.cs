@@ -82,8 +82,7 @@ public class UIGemShop : UIBaseWindow
     {
         AnalyticsManager.instance.LogEvent("purchase_pressed", "bundle_id", "bundle_5");
         Hide();
-        // Unlike Buy_Bundle, 5 is passed as is here, with no minus one applied.
-        InAppManager.Instance.BuyGemBundle(5);
+        InAppManager.Instance.BuyGemBundle(4);
     }
 
     public void Buy_Bundle(int bundleId)

@@ -270,8 +270,7 @@ public class UITask : MonoBehaviour
 				_progress = (float)_gameController._dataManager.taskData.evosFused / (float)_gameController._dataManager.taskData.evosToFuse;
 				progressImageBig.fillAmount = progressImage.fillAmount = _progress;
 				progressText.text = _gameController._dataManager.taskData.evosFused + "/" + _gameController._dataManager.taskData.evosToFuse;
-				// The creature name key is built from evosToFuseLevel minus one.
-				descriptionText.text = string.Format(Evolution.Localizator.GetLoc("task_05"), _gameController._dataManager.taskData.evosToFuse, Evolution.Localizator.GetLoc("creature_" + (_gameController._dataManager.taskData.evosToFuseLevel - 1).ToString("D2")));
+				descriptionText.text = string.Format(Evolution.Localizator.GetLoc("task_05"), _gameController._dataManager.taskData.evosToFuse, Evolution.Localizator.GetLoc("creature_" + _gameController._dataManager.taskData.evosToFuseLevel.ToString("D2")));
 				rewardText.text = _gameController._dataManager.taskData.taskReward.ToString() ;
 				break;
 

@@ -111,4 +111,49 @@ public static class Game
     }
 
     public static List<Exception> Errors => EngineHost.Exceptions;
+
+    // Arranges a creature through the game's debug spawn (science branch); returns it. Windows it
+    // opens stay open.
+    public static CreatureMover Spawn(int level)
+    {
+        int world = Math.Max(0, (level - 1) / 6);
+        var before = Creatures(world);
+        Do("call GameController DebugSpawn " + level);
+        return Creatures(world).Except(before).Single(c => c.creatureLevel == level);
+    }
+
+    // Hides every open window (as their close buttons do).
+    public static void CloseWindows()
+    {
+        UIBaseWindow open;
+        while ((open = Resources.FindObjectsOfTypeAll<UIBaseWindow>().FirstOrDefault(w => w != null && w.IsActive())) != null)
+        {
+            open.Hide();
+        }
+        EngineHost.Frame();
+    }
+
+    // Press on the object, move it to the world point, release.
+    public static void DragTo(GameObject go, Vector2 to)
+    {
+        EngineHost.MouseDown(go);
+        EngineHost.Frame();
+        Vector2 from = go.transform.position;
+        for (int i = 1; i <= 5; i++)
+        {
+            EngineHost.MouseDrag(go, from + (to - from) * (i / 5f));
+            EngineHost.Frame();
+        }
+        EngineHost.MouseUp(go);
+        EngineHost.Frame();
+    }
+
+    // A new game past the tutorial's merge whose best creature has the level; windows closed.
+    public static void Reach(int level)
+    {
+        New();
+        PlayTutorialMerge();
+        Spawn(level);
+        CloseWindows();
+    }
 }

@@ -59,6 +59,7 @@ namespace Evolution
 			if (PersistentDataManager.Instance.isLocChanged)
 			{
 				locale = PersistentDataManager.Instance.locSetup;
+				locString = locale.ToString ();
 			}
 
 			string _locFile = LoadResourceTextfile("localization");

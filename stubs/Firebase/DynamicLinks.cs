@@ -60,6 +60,14 @@ namespace Firebase.DynamicLinks
             EventHandler<ReceivedDynamicLinkEventArgs> current;
             lock (gate)
             {
+                // Handlers of objects destroyed since (an earlier game in this process) are dropped.
+                foreach (var d in handlers?.GetInvocationList() ?? new Delegate[0])
+                {
+                    if (d.Target is UnityEngine.Object o && o == null)
+                    {
+                        handlers -= (EventHandler<ReceivedDynamicLinkEventArgs>)d;
+                    }
+                }
                 // The script's subscription may still be on its way from a worker thread.
                 if (handlers == null && FirebaseApp.dependencyCheckStarted)
                 {
