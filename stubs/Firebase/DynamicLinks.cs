@@ -55,23 +55,28 @@ namespace Firebase.DynamicLinks
             MainThreadDispatcher.NextFrame(() => Deliver(url));
         }
 
+        static void DropDestroyed()
+        {
+            foreach (var d in handlers?.GetInvocationList() ?? new Delegate[0])
+            {
+                if (d.Target is UnityEngine.Object o && o == null)
+                {
+                    handlers -= (EventHandler<ReceivedDynamicLinkEventArgs>)d;
+                }
+            }
+        }
+
         static void Deliver(string url)
         {
             EventHandler<ReceivedDynamicLinkEventArgs> current;
             lock (gate)
             {
-                // Handlers of objects destroyed since (an earlier game in this process) are dropped.
-                foreach (var d in handlers?.GetInvocationList() ?? new Delegate[0])
+                // The script's subscription may still be on its way from a worker thread; handlers of
+                // objects destroyed since (earlier games in this process, some subscribing late) are dropped.
+                DropDestroyed();
+                while (handlers == null && FirebaseApp.dependencyCheckStarted && Monitor.Wait(gate, 1000))
                 {
-                    if (d.Target is UnityEngine.Object o && o == null)
-                    {
-                        handlers -= (EventHandler<ReceivedDynamicLinkEventArgs>)d;
-                    }
-                }
-                // The script's subscription may still be on its way from a worker thread.
-                if (handlers == null && FirebaseApp.dependencyCheckStarted)
-                {
-                    Monitor.Wait(gate, 1000);
+                    DropDestroyed();
                 }
                 current = handlers;
                 if (current == null)
