@@ -99,7 +99,7 @@ public class GameController : MonoBehaviour {
             SpawnEgg();
         }
 
-        if (PersistentDataManager.Instance.creaturesInvent[1] == false) {
+        if (PersistentDataManager.Instance.creaturesInvent[2] == false) {
             _uiIngame.spawnTimerImg.gameObject.transform.parent.gameObject.SetActive(false);
             _uiIngame.upperPanel.SetActive(false);
         }

@@ -46,7 +46,7 @@ public class OffersManager : MonoBehaviour
 
         weeklyOfferButton.SetActive(false);
 
-        if (System.DateTime.Now.DayOfWeek >= 0 && System.DateTime.Now.DayOfWeek <= DayOfWeek.Thursday)
+        if (System.DateTime.Now.DayOfWeek >= DayOfWeek.Monday && System.DateTime.Now.DayOfWeek <= DayOfWeek.Thursday)
         {
             PersistentDataManager.Instance.offerData.weeklyOfferShowed = false;
             PersistentDataManager.Instance.offerData.weeklyOfferClaimed = false;

@@ -56,6 +56,14 @@ public class ResetTests
         Game.Tap(egg.gameObject);
         var creature = Assert.Single(Game.Creatures(0), c => c.creatureLevel > 0);
         Assert.Equal(creature.coinsPS * 1.35f, Game.Data.coinsPS, 3);
+
+        // Back at level 1 after a restart, the upper panel and spawn timer still wait for level 2.
+        Game.Do("quit");
+        Game.Start();
+        Game.Do("call GameLoader OnPlayPressed");
+        Game.Run(0.5f);
+        Assert.False(Game.Ui.upperPanel.activeSelf);
+        Assert.False(Game.Ui.spawnTimerImg.transform.parent.gameObject.activeSelf);
         Assert.Empty(Game.Errors);
     }
 
