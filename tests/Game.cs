@@ -22,7 +22,7 @@ public static class Game
     // A new game on an empty data folder: SceneLoader loads SceneMain by itself.
     public static void New()
     {
-        Folder = Path.Combine(Path.GetTempPath(), "evolution-tests", Guid.NewGuid().ToString("N"));
+        Folder = Path.Combine(Path.GetTempPath(), "merge-game-tests", Guid.NewGuid().ToString("N"));
         Start();
         Run(1f);
     }
