@@ -199,7 +199,7 @@ public static class Host
         return go;
     }
 
-    static string Tap(GameObject go)
+    public static string Tap(GameObject go)
     {
         EngineHost.MouseDown(go);
         EngineHost.Frame();
@@ -212,7 +212,7 @@ public static class Host
     }
 
     // Press, move in steps (past the drag threshold) to the world point, release.
-    static string Drag(GameObject go, Vector2 to)
+    public static string Drag(GameObject go, Vector2 to)
     {
         Vector2 from = go.transform.position;
         EngineHost.MouseDown(go);

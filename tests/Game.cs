@@ -73,26 +73,15 @@ public static class Game
         return list;
     }
 
+    // Taps and drags as the host's tap and drag commands send them.
     public static void Tap(GameObject go)
     {
-        EngineHost.MouseDown(go);
-        EngineHost.Frame();
-        EngineHost.MouseUp(go);
-        EngineHost.Frame();
+        Host.Tap(go);
     }
 
     public static void Drag(GameObject go, GameObject onto)
     {
-        EngineHost.MouseDown(go);
-        EngineHost.Frame();
-        Vector2 from = go.transform.position, to = onto.transform.position;
-        for (int i = 1; i <= 5; i++)
-        {
-            EngineHost.MouseDrag(go, from + (to - from) * (i / 5f));
-            EngineHost.Frame();
-        }
-        EngineHost.MouseUp(go);
-        EngineHost.Frame();
+        Host.Drag(go, onto.transform.position);
     }
 
     // Plays the tutorial through: both eggs hatched, the first merge to level 2, window closed.
@@ -136,16 +125,7 @@ public static class Game
     // Press on the object, move it to the world point, release.
     public static void DragTo(GameObject go, Vector2 to)
     {
-        EngineHost.MouseDown(go);
-        EngineHost.Frame();
-        Vector2 from = go.transform.position;
-        for (int i = 1; i <= 5; i++)
-        {
-            EngineHost.MouseDrag(go, from + (to - from) * (i / 5f));
-            EngineHost.Frame();
-        }
-        EngineHost.MouseUp(go);
-        EngineHost.Frame();
+        Host.Drag(go, to);
     }
 
     // A new game past the tutorial's merge whose best creature has the level; windows closed.
