@@ -1,7 +1,6 @@
 // Stand-in for the Firebase SDK's Firebase.DynamicLinks: the host raises a link with RaiseLink(url); it reaches the DynamicLinkReceived handlers on the main thread at the next frame, or is held until a handler subscribes.
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using CI.HttpClient.Core;
 using UnityEngine;
 
@@ -31,7 +30,6 @@ namespace Firebase.DynamicLinks
                 lock (gate)
                 {
                     handlers += value;
-                    Monitor.PulseAll(gate);
                     foreach (string url in held)
                     {
                         MainThreadDispatcher.Instance.Enqueue(() => Deliver(url));
@@ -71,13 +69,9 @@ namespace Firebase.DynamicLinks
             EventHandler<ReceivedDynamicLinkEventArgs> current;
             lock (gate)
             {
-                // The script's subscription may still be on its way from a worker thread; handlers of
-                // objects destroyed since (earlier games in this process, some subscribing late) are dropped.
+                // Handlers of objects destroyed since (earlier games in this process, some subscribing
+                // late) are dropped; a link with no handler yet waits for the script's subscription.
                 DropDestroyed();
-                while (handlers == null && FirebaseApp.dependencyCheckStarted && Monitor.Wait(gate, 1000))
-                {
-                    DropDestroyed();
-                }
                 current = handlers;
                 if (current == null)
                 {

@@ -12,14 +12,11 @@ namespace Firebase
 
     public class FirebaseApp
     {
-        internal static volatile bool dependencyCheckStarted;
-
         // As with the SDK, a ContinueWith on the result runs on a worker thread; the stand-ins reached
         // from there (DynamicLinks.DynamicLinkReceived) are thread-safe.
         public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
         {
             Debug.Log("[Firebase] CheckAndFixDependenciesAsync -> Available");
-            dependencyCheckStarted = true;
             return Task.FromResult(DependencyStatus.Available);
         }
     }
