@@ -221,6 +221,7 @@ public static class Scenes
         selector.worldButtons = Kids(selector.transform, "worldButton", 7);
         selector.worldSelectors = Kids(selector.transform, "worldSelector", 7);
         selector.icoNewWorld = Kids(selector.transform, "icoNewWorld", 7);
+        Array.ForEach(selector.icoNewWorld, ico => ico.SetActive(false));
         ui.SwitcherContainer.branchButtons = Enumerable.Range(0, 3).Select(i => Add<Button>("branchButton" + i, ui.SwitcherContainer.transform)).ToArray();
 
         ui.uiNewEra.eraImages = Kids(ui.uiNewEra.transform, "eraImage", 7);
@@ -427,6 +428,12 @@ public static class Scenes
         { "descriptionText", "taskInfoPanel" }, { "userIDText", "fbInfoFrame" }, { "userIdCopyButton", "fbInfoFrame" },
     };
 
+    // "New" badges start hidden: the scripts switch them on when something is new.
+    static readonly HashSet<string> badges = new HashSet<string>
+    {
+        "icoNewBuyEvo", "icoNewUpgrades", "icoNewBoost", "icoNewQuest", "boostDNANewIco", "goldDNANewIco",
+    };
+
     static object Make(Type t, string name, Transform owner)
     {
         if (t == typeof(string))
@@ -443,7 +450,7 @@ public static class Scenes
         }
         if (t == typeof(GameObject))
         {
-            return owner == null ? null : Obj(name, owner);
+            return owner == null ? null : Obj(name, owner, 0, 0, !badges.Contains(name));
         }
         if (typeof(Component).IsAssignableFrom(t))
         {

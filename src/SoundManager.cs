@@ -130,6 +130,7 @@ public class SoundManager : MonoBehaviour {
         }
         else
         {
+            SetMusicVolume(PersistentDataManager.Instance.musicVolume);
             lastMusic.PlayMusic();
         }
     }

@@ -91,7 +91,7 @@ public class UIBuyUpgradeWidget : MonoBehaviour
 
         upgradePriceText.text = Evolution.Utils.RoundNumber(upgradePrice_);
 
-        buyButton.interactable = GameController.instance._dataManager.coins >= upgradePrice_;
+        buyButton.interactable = (isEpic ? GameController.instance._dataManager.GemsTotal : GameController.instance._dataManager.coins) >= upgradePrice_;
         buyButton.gameObject.SetActive(upgradeComplete == false);
         upgradeCompleteImage.SetActive(upgradeComplete);
     }

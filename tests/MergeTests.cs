@@ -104,6 +104,29 @@ public class MergeTests
         Assert.Empty(Game.Errors);
     }
 
+    // Two new levels in quick succession: each flying gem pays its own level's reward, 1 for
+    // level 6 and 2 for level 7.
+    [Fact]
+    public void EachNewLevelGemPaysItsOwnReward()
+    {
+        Game.New();
+        Game.PlayTutorialMerge();
+        Game.Spawn(5);
+        Game.Spawn(5);
+        Game.CloseWindows();
+        Game.Run(3f);
+        int gems = Game.Data.gems;
+        var six = MergePair(5);
+        Game.Do("call UINewEvo CloseWindow");
+        var twin = Game.Spawn(6);
+        Game.Drag(twin.gameObject, six.gameObject);
+        Assert.Equal(7, Game.Data.evoMaxLevel);
+        Game.CloseWindows();
+        Game.Run(3f);
+        Assert.Equal(gems + 3, Game.Data.gems);
+        Assert.Empty(Game.Errors);
+    }
+
     // Job 4: with world 1 full, merging two level 6 creatures shows the no-room message instead.
     [Fact]
     public void MergeIntoAFullNextWorldShowsNoRoom()

@@ -28,26 +28,31 @@ public class UpgradeTests
     }
 
     // The cost upgrade's discount (5% a level) lowers shown and charged coin prices; epic upgrades
-    // cost their full price in gems, and too few gems show the no-gems message.
+    // cost their full price in gems, their buy button follows the gems, and too few gems show the
+    // no-gems message.
     [Fact]
     public void CommonPricesLessTheDiscountEpicPricesInGems()
     {
         Game.Reach(5);
         Game.Data.upgradesData.upgradeCost = 2;
-        Game.Data.coins = 2000;
+        Game.Data.coins = 1800;
         Game.Data.gems = 40;
         Game.Data.gemsPurchased = 0;
         Game.Do("call UIIngame ShowUpgradeWindow");
         Assert.Equal("1800", Game.Find<UpgradeEggSpawn>().upgradePriceText.text);
         Game.Do("call UpgradeEggSpawn OnBuyPressed");
-        Assert.Equal(200f, Game.Data.coins);
+        Assert.Equal(0f, Game.Data.coins);
 
         Game.Do("call UIUpgrade OnEpicSelectorClick");
+        Game.Do("call UIUpgrade Hide");
+        Game.Do("call UIIngame ShowUpgradeWindow");
         Assert.Equal("30", Game.Find<UpgradeCost>().upgradePriceText.text);
+        Assert.True(Game.Find<UpgradeCost>().buyButton.interactable);
         Game.Do("call UpgradeCost OnBuyGemsPressed");
         Assert.Equal(3, Game.Data.upgradesData.upgradeCost);
         Assert.Equal(10, Game.Data.gems);
-        Assert.Equal(200f, Game.Data.coins);
+        Assert.Equal(0f, Game.Data.coins);
+        Assert.False(Game.Find<UpgradeCost>().buyButton.interactable);
         Assert.Equal(1, Game.Data.questData.upgradesEpicPurchased);
 
         Game.Do("call UpgradeCost OnBuyGemsPressed");
