@@ -247,6 +247,8 @@ public class CreatureMover : MonoBehaviour
                 _gameController._dataManager.questData.eggsClicked ++;
                 QuestManager.instance.RefreshValues();
 			}
+            _gameController._dataManager.taskData.eggsAwakened++;
+            UITask.instance.RefreshValues();
 
             return;
         }
@@ -305,6 +307,8 @@ public class CreatureMover : MonoBehaviour
                 _gameController._dataManager.questData.evosClicked ++;
                 QuestManager.instance.RefreshValues();
 			}
+            _gameController._dataManager.taskData.evosTapped++;
+            UITask.instance.RefreshValues();
 
             if(!_gameController._uiIngame.uiCombo.isOnCooldown)
                 _gameController._uiIngame.uiCombo.comboEvosTapped += 0.9f;

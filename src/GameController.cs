@@ -745,6 +745,8 @@ public class GameController : MonoBehaviour {
                             PersistentDataManager.Instance.questData.eggsClicked++;
                             QuestManager.instance.RefreshValues();
                         }
+                        PersistentDataManager.Instance.taskData.eggsAwakened++;
+                        UITask.instance.RefreshValues();
                     }
                 }
             }
@@ -823,6 +825,12 @@ public class GameController : MonoBehaviour {
                         PersistentDataManager.Instance.questData.evosMerged++;
                         QuestManager.instance.RefreshValues();
                         SpawnCreature(creatureLevel + 1, fuseCoords, -1, BranchType.science);
+                        // The merge and fuse tasks count it; checked after the spawn, so the income task sees the new income.
+                        PersistentDataManager.Instance.taskData.evosMerged++;
+                        if (creatureLevel == PersistentDataManager.Instance.taskData.evosToFuseLevel) {
+                            PersistentDataManager.Instance.taskData.evosFused++;
+                        }
+                        UITask.instance.RefreshValues();
                         AddToGemVault(fuseCoords);
 
                         if (PersistentDataManager.Instance.worldData[0].creaturesNum < PersistentDataManager.Instance.maxCreaturesNum) {
@@ -959,6 +967,11 @@ public class GameController : MonoBehaviour {
                             PersistentDataManager.Instance.questData.evosMerged++;
                             QuestManager.instance.RefreshValues();
                             SpawnCreature(creatureLevel + 1, fuseCoords, -1, PersistentDataManager.Instance.currentBranch);
+                            PersistentDataManager.Instance.taskData.evosMerged++;
+                            if (creatureLevel == PersistentDataManager.Instance.taskData.evosToFuseLevel) {
+                                PersistentDataManager.Instance.taskData.evosFused++;
+                            }
+                            UITask.instance.RefreshValues();
                             AddToGemVault(fuseCoords);
 
                             if (PersistentDataManager.Instance.worldData[0].creaturesNum < PersistentDataManager.Instance.maxCreaturesNum) {

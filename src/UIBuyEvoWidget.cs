@@ -58,6 +58,7 @@ public class UIBuyEvoWidget : MonoBehaviour
             _gameController._dataManager.creaturesPurchasedCoins[evoLevel]++;
 
 			GameController.instance._dataManager.taskData.coinsSpent += evoPrice;
+			UITask.instance.RefreshValues();
 
             if (QuestManager.instance.GetCurrentQuestData().taskType == TaskType.buyEvos && !_gameController._dataManager.questData.isQuestComplete)
             {

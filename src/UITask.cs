@@ -20,6 +20,12 @@ public class UITask : MonoBehaviour
 	public Button rewardButton;
 	public GameObject closeImage;
 	private GameController _gameController;
+	public static UITask instance;
+
+	void Awake()
+	{
+		instance = this;
+	}
 
 	void Start()
 	{

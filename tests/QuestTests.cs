@@ -162,26 +162,18 @@ public class QuestTests
 
     static UITask Task => Game.Find<UITask>();
 
-    // Quits and comes back: the task's progress is checked at launch.
-    static void Relaunch()
-    {
-        Game.Do("quit");
-        Game.Start();
-        Game.Do("call GameLoader OnPlayPressed");
-        Game.Run(0.5f);
-    }
-
-    // Job 15: the task panel shows the current task; a task done by launch offers its reward, whose
-    // button pays it and starts the next task in turn (tap creatures, paid in coins).
+    // Job 15: the first task (none yet) is done at the first tap; its reward starts "tap
+    // creatures", which the taps count in the same session: the HUD bar fills, the reward button
+    // shows and pays coins, and the next task in turn starts.
     [Fact]
-    public void TaskRewardPaysAndStartsTheNextTask()
+    public void TaskIsCountedAsPlayedAndPaysItsReward()
     {
         Game.Reach(5);
-        Relaunch();
+        var creature = Game.Creatures().Single(c => c.creatureLevel == 5).gameObject;
+        Game.Tap(creature);
         Assert.True(Task.rewardButton.gameObject.activeSelf);
         Game.Do("call UITask OnClick");
         Assert.True(Task.taskInfoPanel.activeSelf);
-        Assert.DoesNotContain("error", Task.descriptionText.text);
 
         Game.Do("call UITask GetReward");
         Assert.Equal(1, Game.Data.taskData.currentTask);
@@ -191,14 +183,48 @@ public class QuestTests
         float reward = Game.Data.taskData.taskReward;
         Assert.Equal(Game.Data.coinsPS * 100, reward, 1);
 
-        Game.Data.taskData.evosTapped = 50;
-        Relaunch();
+        for (int i = 0; i < 49; i++)
+        {
+            Game.Tap(creature);
+        }
+        Assert.Equal("49/50", Task.progressText.text);
+        Assert.False(Task.rewardButton.gameObject.activeSelf);
+        Game.Tap(creature);
+        Assert.Equal(1f, Task.progressImage.fillAmount);
         Assert.True(Task.rewardButton.gameObject.activeSelf);
         float coins = Game.Data.coins;
         Game.Do("call UITask GetReward");
         Assert.InRange(Game.Data.coins - coins, reward, reward + 20);
         Assert.Equal(2, Game.Data.taskData.currentTask);
         Assert.True(Task.rewardGemsImage.activeSelf);
+        Assert.Empty(Game.Errors);
+    }
+
+    // Task 6 counts only merges of two creatures of its level (four below the best), by drag;
+    // the tenth completes it and pays its gems.
+    [Fact]
+    public void FuseTaskCountsMergesOfItsLevelOnly()
+    {
+        Game.Reach(16);
+        for (int i = 0; i < 6; i++)
+        {
+            Game.Do("call UITask GetReward");
+        }
+        Assert.Equal("Merge " + Evolution.Localizator.GetLoc("creature_12") + " 10 times", Task.descriptionText.text);
+        int merged = Game.Data.questData.evosMerged;
+        for (int i = 0; i <= 10; i++)
+        {
+            var a = Game.Spawn(i == 0 ? 11 : 12);
+            var b = Game.Spawn(i == 0 ? 11 : 12);
+            Game.CloseWindows();
+            Game.Drag(b.gameObject, a.gameObject);
+            Assert.Equal(i + "/10", Task.progressText.text);
+        }
+        Assert.Equal(merged + 11, Game.Data.questData.evosMerged);
+        Assert.True(Task.rewardButton.gameObject.activeSelf);
+        int gems = Game.Data.GemsTotal;
+        Game.Do("call UITask GetReward");
+        Assert.Equal(gems + 4, Game.Data.GemsTotal);
         Assert.Empty(Game.Errors);
     }
 
@@ -234,8 +260,10 @@ public class QuestTests
             Assert.Equal(gemsPaid[i], Game.Data.GemsTotal - gems);
         }
 
-        Game.Data.taskData.currentTask = 3;
-        Game.Do("call UITask GetReward");
+        for (int i = 0; i < 3; i++)
+        {
+            Game.Do("call UITask GetReward");
+        }
         Game.Data.coins = 1000;
         Game.Do("call UIIngame ShowEvoShop");
         Game.Do("call UIBuyEvoWidget#1 OnBuyPressed");
