@@ -27,13 +27,15 @@ public class AdMobManager : MonoBehaviour
 
   public void ShowAd()
   {
-    // An ad that is not loaded yet is treated the same as a failed load.
+    // An ad that is not loaded yet is treated the same as a failed load, and a new one is loaded
+    // for the next request.
     if (rewardedAd.IsLoaded())
     {
       rewardedAd.Show();
     }
     else
     {
+      CreateAndLoadRewardedAd();
       AdManager.instance.HandleNoVideoLoadedMessage(AdSourceType.adMob);
     }
   }
@@ -61,7 +63,7 @@ public class AdMobManager : MonoBehaviour
 
   /// <summary>
   /// A failed load shows nothing by itself; ShowAd hands an unloaded ad to the fallback when the
-  /// player asks for one.
+  /// player asks for one, and loads again.
   /// </summary>
   public void HandleRewardedAdFailedToLoad(object sender, AdErrorEventArgs args)
   {

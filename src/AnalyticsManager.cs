@@ -125,11 +125,11 @@ public class AnalyticsManager : MonoBehaviour
     {
       string evoTimeName = "evo_reached_";
       evoTimeName += lvl.ToString();
-      // Coins are clamped into int range because the level-up call takes int values; larger
-      // balances report int.MaxValue.
+      // Coins are clamped into int range (in double, where int.MaxValue is exact) because the
+      // level-up call takes int values; larger balances report int.MaxValue.
       Dictionary<string, int> playerCoinsValues = new Dictionary<string, int>
         {
-          { "coins", (int)Mathf.Clamp(PersistentDataManager.Instance.coins, 0, int.MaxValue) },
+          { "coins", (int)System.Math.Clamp((double)PersistentDataManager.Instance.coins, 0, int.MaxValue) },
           { "gemsFree", PersistentDataManager.Instance.gems },
           { "gemsPurchased", PersistentDataManager.Instance.gemsPurchased }
         };

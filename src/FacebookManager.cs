@@ -21,6 +21,7 @@ public class FacebookManager : MonoBehaviour
         {
             Destroy(gameObject);
             Debug.LogWarning("More than one FB manager in the scene");
+            return;
         }
         else
         {
@@ -109,6 +110,10 @@ public class FacebookManager : MonoBehaviour
     void NameCallBack(IResult result)
     {
         Debug.Log(result.ToString());
+        if (!string.IsNullOrEmpty(result.Error))
+        {
+            return;
+        }
         var jsonData = Facebook.MiniJSON.Json.Deserialize(result.RawResult.ToString()) as Dictionary<string, object>;
         Debug.Log(jsonData);
         userName = jsonData["first_name"].ToString();
@@ -120,7 +125,7 @@ public class FacebookManager : MonoBehaviour
         var client = new HttpClient();
         client.Get(new Uri(PersistentDataManager.serverUrl + "?user_id=" + userId), HttpCompletionOption.AllResponseContent, r =>
         {
-            if (r.HasContent)
+            if (r.IsSuccessStatusCode && r.HasContent)
             {
                 PersistentDataManager.Instance.skipRemoteSave = true;
                 SceneManager.LoadScene("SceneLoader");

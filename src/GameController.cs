@@ -1675,7 +1675,8 @@ public class GameController : MonoBehaviour {
             Debug.Log("Sleep... zZzZzZ");
             PersistentDataManager.Instance.Save();
         }
-        else {
+        // The unpause sent at launch, before Start, is left to FillInitialData's own pass.
+        else if (isDataInitialized) {
             Debug.Log("Awakened!");
             RefreshAfterSleep();
         }

@@ -130,7 +130,7 @@ public class GameLoader : MonoBehaviour
         HttpClient client = new HttpClient();
         client.Get(new System.Uri(PersistentDataManager.serverUrl + "?user_id=" + _dataManager.FBInfo.userId), HttpCompletionOption.AllResponseContent, r =>
         {
-            if (r.HasContent)
+            if (r.IsSuccessStatusCode && r.HasContent)
             {
                 string response = r.ReadAsString();
                 if (response != string.Empty)

@@ -88,7 +88,7 @@ public class NotificationManager : MonoBehaviour
                 AndroidNotificationCenter.SendNotificationWithExplicitID(dailyNotification, "channel_1", dailyIdentifier);
             }
         }
-        DateTime today = DateTime.Today;
+        DateTime today = DateTime.UtcNow.Date;
         int daysUntilSaturday = ((int)DayOfWeek.Saturday - (int)today.DayOfWeek + 7) % 7;
         DateTime endDate = DateTime.UtcNow.AddDays(daysUntilSaturday).Date.AddHours(1);
         TimeSpan timeBeforeFinish = endDate - DateTime.UtcNow;

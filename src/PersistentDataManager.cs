@@ -133,7 +133,7 @@ public class PersistentDataManager : MonoBehaviour
     string fileName;
 
     //remote save server, set by the host
-    public static string serverUrl = "http://203.0.113.10:5432/evol";
+    public static string serverUrl = "https://203.0.113.10:5432/evol";
 
     public static PersistentDataManager Instance
     {

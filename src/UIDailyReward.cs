@@ -160,10 +160,11 @@ public class UIDailyReward : UIBaseWindow
         for (int i = 0; i < rewardcount; i++)
         {
             // A gem icon is created first and then replaced for coins; the unused gem instance
-            // stays in the container, inactive.
+            // is destroyed.
             GameObject fxInstance = GameObject.Instantiate(GameController.instance._uiIngame.fx_GetGem, GameController.instance._uiIngame.fxContainer.transform, true) as GameObject;
             if (currentReward.rewardType == DailyRewardType.coins)
             {
+                Destroy(fxInstance);
                 fxInstance = GameObject.Instantiate(GameController.instance._uiIngame.fx_GetCoin, GameController.instance._uiIngame.fxContainer.transform, true) as GameObject;
             }
             fxInstance.gameObject.SetActive(false);

@@ -73,8 +73,8 @@ public class UniClipboard
 {
     static IBoard _board;
     /// <summary>
-    /// Created on first access and reused after that. This getter only ever creates an
-    /// AndroidBoard.
+    /// Created on first access and reused after that: the Android plugin on Android, else the
+    /// standard board.
     /// </summary>
     static IBoard board
     {
@@ -82,7 +82,7 @@ public class UniClipboard
         {
             if (_board == null)
             {
-                _board = new AndroidBoard();
+                _board = Application.platform == RuntimePlatform.Android ? new AndroidBoard() : (IBoard)new StandardBoard();
             }
             return _board;
         }

@@ -19,9 +19,13 @@ public class UnityAdsManager : MonoBehaviour {
 	public void ShowAd(){
 		ShowAdCallbacks adCallbacks = new ShowAdCallbacks ();
 		adCallbacks.finishCallback = HandleShowResult;
-		// The cast yields null if the placement is not show-type content or not ready.
+		// The cast yields null if the placement is not show-type content or not ready: handled as a failed show.
 		ShowAdPlacementContent ad = Monetization.GetPlacementContent (placementId) as ShowAdPlacementContent;
-		ad.Show (adCallbacks);
+		if (ad != null) {
+			ad.Show (adCallbacks);
+		} else {
+			HandleShowResult (ShowResult.Failed);
+		}
 	}
 
 	void HandleShowResult(ShowResult result){

@@ -140,5 +140,15 @@ public class AdTests
         Assert.True(Game.Ui.uiMessageNoVideoReward.IsActive());
         Game.Do("call UIMessageNoVideoReward GetRewards");
         Assert.True(Game.Data.boostX2Cooldown > 7100f);
+
+        // Once ads are back, a request that finds AdMob unloaded loads it again for the next one.
+        Environment.SetEnvironmentVariable("STUB_ADS_FAIL", null);
+        for (int i = 0; i < 2; i++)
+        {
+            Game.Do("call UIIngame ShowBoostsWindow");
+            Game.Do("call UIBoosts OnTimewarpADPressed");
+            Game.Run(0.1f);
+        }
+        Assert.Contains(Game.Log, l => l.StartsWith("[AdMob] Show") && l.EndsWith("closed"));
     }
 }

@@ -43,7 +43,7 @@ namespace CI.HttpClient
                     using (var response = await http.SendAsync(request).ConfigureAwait(false))
                     {
                         byte[] data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                        Deliver(game, callback, new HttpResponseMessage(data), what + " -> " + (int)response.StatusCode + ", " + data.Length + " bytes");
+                        Deliver(game, callback, new HttpResponseMessage(data, response.IsSuccessStatusCode), what + " -> " + (int)response.StatusCode + ", " + data.Length + " bytes");
                     }
                 }
                 catch (Exception e)
@@ -66,15 +66,18 @@ namespace CI.HttpClient
         }
     }
 
-    // A failed request (refused, timed out, not loopback) answers without content.
+    // A failed request (refused, timed out, not loopback) answers without content and unsuccessful.
     public class HttpResponseMessage
     {
         readonly byte[] data;
 
-        public HttpResponseMessage(byte[] data)
+        public HttpResponseMessage(byte[] data, bool isSuccessStatusCode = false)
         {
             this.data = data;
+            IsSuccessStatusCode = isSuccessStatusCode;
         }
+
+        public bool IsSuccessStatusCode { get; private set; }
 
         public bool HasContent
         {

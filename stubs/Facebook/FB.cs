@@ -20,6 +20,8 @@ namespace Facebook.Unity
 
     public interface IResult
     {
+        string Error { get; }
+
         string RawResult { get; }
     }
 
@@ -33,6 +35,8 @@ namespace Facebook.Unity
 
     class Result : ILoginResult, IGraphResult
     {
+        public string Error { get; set; }
+
         public string RawResult { get; set; }
 
         public override string ToString()
@@ -92,11 +96,12 @@ namespace Facebook.Unity
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null)
         {
-            string raw = query.StartsWith("/me")
+            bool me = query.StartsWith("/me");
+            string raw = me
                 ? "{\"first_name\":\"Local\",\"last_name\":\"Player\",\"id\":\"" + LocalUserId + "\"}"
                 : "{\"error\":{\"message\":\"The stand-in answers only /me\"}}";
             Debug.Log("[FB] API " + method + " " + query + " -> " + raw);
-            MainThreadDispatcher.NextFrame(() => callback?.Invoke(new Result { RawResult = raw }));
+            MainThreadDispatcher.NextFrame(() => callback?.Invoke(new Result { RawResult = raw, Error = me ? null : "The stand-in answers only /me" }));
         }
 
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)

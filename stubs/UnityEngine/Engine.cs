@@ -323,6 +323,12 @@ namespace UnityEngine
             {
                 MonoBehaviour[] batch = startQueue.ToArray();
                 startQueue.Clear();
+                // As in Unity, a starting object is told of the unpause after its Awake and before its Start.
+                foreach (MonoBehaviour b in batch)
+                {
+                    if (!b._destroyed && !b._started && b._notified)
+                        Send(b, "OnApplicationPause", new object[] { false });
+                }
                 foreach (MonoBehaviour b in batch)
                 {
                     b._inStartQueue = false;

@@ -165,6 +165,12 @@ namespace UnityEngine
         ReachableViaLocalAreaNetwork
     }
 
+    // The stand-in runs as the game's Android device.
+    public enum RuntimePlatform
+    {
+        Android
+    }
+
     // Settable by the host.
     public static class Application
     {
@@ -186,6 +192,7 @@ namespace UnityEngine
         public static string identifier { get; set; } = "com.example.app";
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 
         public static void OpenURL(string url)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads' UnityEngine.Monetization API: the rewarded placement shows and finishes at the next frame; STUB_ADS_FAIL=all (read at each show) makes it fail.
+// Stand-in for Unity Ads' UnityEngine.Monetization API: the rewarded placement shows and finishes at the next frame; STUB_ADS_FAIL=all (read at each request) leaves no placement ready.
 using System;
 using CI.HttpClient.Core;
 
@@ -27,7 +27,7 @@ namespace UnityEngine.Monetization
     {
         public void Show(ShowAdCallbacks showAdCallbacks)
         {
-            ShowResult result = Environment.GetEnvironmentVariable("STUB_ADS_FAIL") == "all" ? ShowResult.Failed : ShowResult.Finished;
+            ShowResult result = ShowResult.Finished;
             Debug.Log("[UnityAds] Show " + placementId + ": " + result);
             MainThreadDispatcher.NextFrame(() =>
             {
@@ -51,9 +51,14 @@ namespace UnityEngine.Monetization
             Debug.Log("[UnityAds] Initialize " + gameId + " testMode=" + testMode);
         }
 
-        // Always hands back the placement (never null), so a show without an ad reports Failed.
+        // A placement that is not ready is not handed out (null).
         public static PlacementContent GetPlacementContent(string placementId)
         {
+            if (Environment.GetEnvironmentVariable("STUB_ADS_FAIL") == "all")
+            {
+                Debug.Log("[UnityAds] GetPlacementContent " + placementId + ": not ready");
+                return null;
+            }
             return new ShowAdPlacementContent { placementId = placementId };
         }
     }
