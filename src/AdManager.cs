@@ -27,12 +27,13 @@ public class AdManager : MonoBehaviour
   void Awake()
   {
     // Called before the duplicate check, so the surviving first instance persists across scene
-    // loads; a duplicate is destroyed at end of frame but still runs the lookups below.
+    // loads; a duplicate is destroyed at end of frame and stops here.
     DontDestroyOnLoad(this);
     if (instance != null)
     {
       Destroy(gameObject);
       Debug.LogWarning("More than one Ads manager in the scene");
+      return;
     }
     else
     {
