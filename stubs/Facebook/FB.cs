@@ -96,12 +96,12 @@ namespace Facebook.Unity
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null)
         {
-            bool me = query.StartsWith("/me");
-            string raw = me
+            string error = query.StartsWith("/me") ? null : "The stand-in answers only /me";
+            string raw = error == null
                 ? "{\"first_name\":\"Local\",\"last_name\":\"Player\",\"id\":\"" + LocalUserId + "\"}"
-                : "{\"error\":{\"message\":\"The stand-in answers only /me\"}}";
+                : "{\"error\":{\"message\":\"" + error + "\"}}";
             Debug.Log("[FB] API " + method + " " + query + " -> " + raw);
-            MainThreadDispatcher.NextFrame(() => callback?.Invoke(new Result { RawResult = raw, Error = me ? null : "The stand-in answers only /me" }));
+            MainThreadDispatcher.NextFrame(() => callback?.Invoke(new Result { RawResult = raw, Error = error }));
         }
 
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
