@@ -14,7 +14,7 @@ public class BoostEntity : MonoBehaviour
   {
     // Picks a random point inside the collider's bounding box, keeping the current z so depth
     // ordering is unchanged.
-    var pos = (Vector3)Utils.RandomPointInBox((Vector2)worldBounds.bounds.center, (Vector2)worldBounds.bounds.size);
+    var pos = (Vector3)Utils.RandomPointInBox(worldBounds.bounds.center, worldBounds.bounds.size);
     pos.z = transform.position.z;
     transform.position = pos;
   }

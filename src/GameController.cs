@@ -730,7 +730,7 @@ public class GameController : MonoBehaviour {
                             spawnDelay = 0.05f;
                         }
                         
-                        Vector2 creaturePos = (Vector2)cMover.gameObject.transform.position;
+                        Vector2 creaturePos = cMover.gameObject.transform.position;
                         // The slot is cleared before SpawnCreature runs so the hatched creature
                         // can take it. Level 0 eggs always live in world 0.
                         creaturesArray[0, cMover.creatureId] = null;

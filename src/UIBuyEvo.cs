@@ -40,7 +40,7 @@ public class UIBuyEvo : UIBaseWindow
         // widget price tables.
         for (int i = 1; i < GameController.instance.creaturesPrefab.Length; i++)
         {
-            GameObject objWidget = Instantiate(buyEvoWidget.gameObject) as GameObject;
+            GameObject objWidget = Instantiate(buyEvoWidget.gameObject);
             UIBuyEvoWidget widget = objWidget.GetComponent<UIBuyEvoWidget>();
             widget.evoLevel = i;
             objWidget.transform.SetParent(shopContainer.transform, false);

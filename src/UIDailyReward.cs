@@ -161,11 +161,11 @@ public class UIDailyReward : UIBaseWindow
         {
             // A gem icon is created first and then replaced for coins; the unused gem instance
             // is destroyed.
-            GameObject fxInstance = GameObject.Instantiate(GameController.instance._uiIngame.fx_GetGem, GameController.instance._uiIngame.fxContainer.transform, true) as GameObject;
+            GameObject fxInstance = GameObject.Instantiate(GameController.instance._uiIngame.fx_GetGem, GameController.instance._uiIngame.fxContainer.transform, true);
             if (currentReward.rewardType == DailyRewardType.coins)
             {
                 Destroy(fxInstance);
-                fxInstance = GameObject.Instantiate(GameController.instance._uiIngame.fx_GetCoin, GameController.instance._uiIngame.fxContainer.transform, true) as GameObject;
+                fxInstance = GameObject.Instantiate(GameController.instance._uiIngame.fx_GetCoin, GameController.instance._uiIngame.fxContainer.transform, true);
             }
             fxInstance.gameObject.SetActive(false);
             fxInstance.transform.position = fromPos;

@@ -109,7 +109,7 @@ public class UINewEvo : UIBaseWindow
 		// Each call makes its own copy of the effect and keeps its own level's reward, so
 		// overlapping windows don't share one flying gem.
 		int reward = gemReward;
-		GameObject gemInstance = (GameObject)Instantiate(GameController.instance._uiIngame.fx_GetGem, GameController.instance._uiIngame.fxContainer.transform, true);
+		GameObject gemInstance = Instantiate(GameController.instance._uiIngame.fx_GetGem, GameController.instance._uiIngame.fxContainer.transform, true);
 		gemInstance.SetActive(false);
 		gemInstance.transform.position = gemObject.transform.position;
 		gemInstance.transform.DOMove(GameController.instance._uiIngame.gemObject.transform.position, 0.8f).SetDelay(0.75f).SetEase(Ease.InCubic).OnComplete(()=> {

@@ -249,7 +249,7 @@ public class UITask : MonoBehaviour
 				break;
 
 			case 3://merge evos
-				_progress = (float)_gameController._dataManager.taskData.evosMerged / _gameController._dataManager.taskData.evosToMerge;
+				_progress = _gameController._dataManager.taskData.evosMerged / _gameController._dataManager.taskData.evosToMerge;
 				progressImageBig.fillAmount = progressImage.fillAmount = _progress;
 				progressText.text = _gameController._dataManager.taskData.evosMerged.ToString() + "/" + _gameController._dataManager.taskData.evosToMerge.ToString();
 				descriptionText.text = string.Format(Evolution.Localizator.GetLoc("task_02"), _gameController._dataManager.taskData.evosToMerge);

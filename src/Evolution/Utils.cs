@@ -102,9 +102,9 @@ namespace Evolution {
 
         public static bool CheckPurchaseAvailability(int evoLevel)
         {
-            // The division is integer division before the cast, so levels 1 to 6 map to 0 and 7 to
+            // The division is integer division, so levels 1 to 6 map to 0 and 7 to
             // 12 map to 1.
-            int worldIndex = Mathf.FloorToInt((float)((evoLevel - 1) / 6));
+            int worldIndex = Mathf.FloorToInt((evoLevel - 1) / 6);
             // From world index 5 up, the current branch's world array is checked. Below that,
             // worldData is always used. When a world is full, the no-room message is shown and
             // false is returned.
