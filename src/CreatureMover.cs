@@ -289,12 +289,12 @@ public class CreatureMover : MonoBehaviour
         }
         else
         {
-            bool isAnim = Random.value > (0.05f + 0.01f*_gameController._dataManager.upgradesData.upgradex10chance);
-            float coinsUp = (CPScurrent * (isAnim ? 1 : 10)) * (1 + _gameController._dataManager.upgradesData.tapPower / 10f);
+            bool isRegularTap = Random.value > (0.05f + 0.01f*_gameController._dataManager.upgradesData.upgradex10chance);
+            float coinsUp = (CPScurrent * (isRegularTap ? 1 : 10)) * (1 + _gameController._dataManager.upgradesData.tapPower / 10f);
             _gameController.AddCoins(coinsUp);
             var incomeAdded = _gameController._dataManager.boostX2Cooldown > 0 ? coinsUp*2f : coinsUp;
             incomeAdded *= 1 + _gameController._dataManager.goldDNAActive * (_gameController.GOLD_DNA_MULTIPLIER + PersistentDataManager.Instance.upgradesData.upgradeDNABonus) / 100f;
-            ShowCoinsText(incomeAdded, !isAnim);
+            ShowCoinsText(incomeAdded, !isRegularTap);
             if (bodyAnimator.gameObject.activeSelf) bodyAnimator.Play("Body_Click", 0, 0f);
             transform.DOPause();
             GameObject coin = Instantiate(coinPrefab1, transform.position, Quaternion.identity, transform.parent);

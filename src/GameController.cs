@@ -409,13 +409,13 @@ public class GameController : MonoBehaviour {
     private void RefreshAfterSleep() {
         // DateTime ticks are 100 ns each, so dividing by 10,000,000 gives seconds. A negative
         // value, when the clock was set back, is treated as no time away.
-        long unix_stamp = (System.DateTime.Now.Ticks - PersistentDataManager.Instance.lastLoginTime) / 10000000;
-        Debug.Log("Last activity was " + unix_stamp + " seconds ago");
-        if (unix_stamp < 0) {
-            unix_stamp = 0;
+        long secondsSinceLastLogin = (System.DateTime.Now.Ticks - PersistentDataManager.Instance.lastLoginTime) / 10000000;
+        Debug.Log("Last activity was " + secondsSinceLastLogin + " seconds ago");
+        if (secondsSinceLastLogin < 0) {
+            secondsSinceLastLogin = 0;
         }
 
-        offlineTimeInSeconds = unix_stamp;
+        offlineTimeInSeconds = secondsSinceLastLogin;
         #region offline earnings
 
         if (PersistentDataManager.Instance.firstEggClicked == false) {
@@ -665,17 +665,17 @@ public class GameController : MonoBehaviour {
             SoundManager.Instance.Play("bubble_spawn");
         }
 
-        GameObject instance = Instantiate(creaturesPrefab[0], spawnPosition, Quaternion.identity, worldBounds[0].transform.parent);
+        GameObject eggInstance = Instantiate(creaturesPrefab[0], spawnPosition, Quaternion.identity, worldBounds[0].transform.parent);
         //bounds
-        instance.GetComponent<CreatureMover>().worldBounds = worldBounds[0];
+        eggInstance.GetComponent<CreatureMover>().worldBounds = worldBounds[0];
         //tilemap
-        foreach (Renderer r in instance.GetComponentsInChildren<Renderer>(true)) {
+        foreach (Renderer r in eggInstance.GetComponentsInChildren<Renderer>(true)) {
             // Eggs use the same per-slot sorting band as SpawnCreature.
             r.sortingOrder -= spawnIndexPos * PersistentDataManager.Instance.maxCreaturesNum;
         }
 
-        instance.GetComponent<CreatureMover>().creatureId = spawnIndexPos;
-        creaturesArray[0, spawnIndexPos] = instance;
+        eggInstance.GetComponent<CreatureMover>().creatureId = spawnIndexPos;
+        creaturesArray[0, spawnIndexPos] = eggInstance;
         PersistentDataManager.Instance.worldData[0].creaturesArray[spawnIndexPos].level = 0;
 
         PersistentDataManager.Instance.worldData[0].creaturesNum++;
@@ -716,9 +716,9 @@ public class GameController : MonoBehaviour {
 
         //spawn eggs
         for (int i = 0; i < PersistentDataManager.Instance.maxCreaturesNum; i++) {
-            GameObject gObj = creaturesArray[0, i];
-            if (gObj != null) {
-                CreatureMover cMover = gObj.GetComponent<CreatureMover>();
+            GameObject creatureObject = creaturesArray[0, i];
+            if (creatureObject != null) {
+                CreatureMover cMover = creatureObject.GetComponent<CreatureMover>();
                 if (cMover != null) {
                     if (cMover.creatureLevel == 0) {
                         yield return new WaitForSeconds(0.1f);

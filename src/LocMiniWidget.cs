@@ -13,10 +13,10 @@ public class LocMiniWidget : MonoBehaviour
 
 	public void RefreshString()
 	{
-		string _str = Evolution.Localizator.GetLoc (locString);
+		string localizedText = Evolution.Localizator.GetLoc (locString);
 		if (upperCase) {
-			_str = _str.ToUpper ();
+			localizedText = localizedText.ToUpper ();
 		}
-		GetComponent<Text> ().text = _str;
+		GetComponent<Text> ().text = localizedText;
 	}
 }

@@ -81,10 +81,10 @@ public class NotificationManager : MonoBehaviour
         }
         if (PersistentDataManager.Instance.worldUnlocked > 0)
         {
-            float _minuinsLeft = DailyRewardController.instance.GetSecondsLeft() / 60.0f;
-            if (_minuinsLeft > 1)
+            float minutesLeft = DailyRewardController.instance.GetSecondsLeft() / 60.0f;
+            if (minutesLeft > 1)
             {
-                dailyNotification.FireTime = System.DateTime.UtcNow.AddMinutes(_minuinsLeft);
+                dailyNotification.FireTime = System.DateTime.UtcNow.AddMinutes(minutesLeft);
                 AndroidNotificationCenter.SendNotificationWithExplicitID(dailyNotification, "channel_1", dailyIdentifier);
             }
         }

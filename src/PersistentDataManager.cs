@@ -32,17 +32,17 @@ public class PersistentDataManager : MonoBehaviour
         }
     }
 
-    public void GemsSpend(int val)
+    public void GemsSpend(int amount)
     {
-        if (gems >= val)
+        if (gems >= amount)
         {
-            gems -= val;
+            gems -= amount;
         }
         else
         {
-            val -= gems;
+            amount -= gems;
             gems = 0;
-            gemsPurchased -= val;
+            gemsPurchased -= amount;
         }
     }
 

@@ -528,41 +528,41 @@ public class QuestManager : MonoBehaviour
 
     public float GetProgressValue()
     {
-        float val = 0;
+        float progress = 0;
         switch (currentQuest.taskType)
         {
             case TaskType.eggs:
-                val = PersistentDataManager.Instance.questData.eggsClicked;
+                progress = PersistentDataManager.Instance.questData.eggsClicked;
                 break;
             case TaskType.clicks:
-                val = PersistentDataManager.Instance.questData.evosClicked;
+                progress = PersistentDataManager.Instance.questData.evosClicked;
                 break;
             case TaskType.buyEvos:
-                val = PersistentDataManager.Instance.questData.evosPurchased;
+                progress = PersistentDataManager.Instance.questData.evosPurchased;
                 break;
             case TaskType.combo:
-                val = PersistentDataManager.Instance.questData.combosMade;
+                progress = PersistentDataManager.Instance.questData.combosMade;
                 break;
             case TaskType.era:
-                val = PersistentDataManager.Instance.worldUnlocked + 1;
+                progress = PersistentDataManager.Instance.worldUnlocked + 1;
                 break;
             case TaskType.upgrades:
-                val = PersistentDataManager.Instance.GetUpgradesNumber();
+                progress = PersistentDataManager.Instance.GetUpgradesNumber();
                 break;
             case TaskType.boosts:
-                val = PersistentDataManager.Instance.questData.boostsUsed;
+                progress = PersistentDataManager.Instance.questData.boostsUsed;
                 break;
             case TaskType.merge:
-                val = PersistentDataManager.Instance.questData.evosMerged;
+                progress = PersistentDataManager.Instance.questData.evosMerged;
                 break;
             case TaskType.upgradesEpic:
-                val = PersistentDataManager.Instance.GetEpicUpgradesNumber();
+                progress = PersistentDataManager.Instance.GetEpicUpgradesNumber();
                 break;
 
             default:
-                val = 0;
+                progress = 0;
                 break;
         }
-        return val;
+        return progress;
     }
 }

@@ -51,9 +51,9 @@ public class UIBuyEvo : UIBaseWindow
 	public void RefreshWidgets()
 	{
 		// Includes inactive children, because widgets hidden earlier may need to be shown again.
-		foreach (UIBuyEvoWidget buyEvoWidget in shopContainer.GetComponentsInChildren(typeof(UIBuyEvoWidget), true))
+		foreach (UIBuyEvoWidget widget in shopContainer.GetComponentsInChildren(typeof(UIBuyEvoWidget), true))
 		{
-			buyEvoWidget.RefreshWidget();
+			widget.RefreshWidget();
 		}
 		if (GameController.instance._dataManager.newCreatureUnlocked)
 		{

@@ -61,7 +61,7 @@ public class UIDailyReward : UIBaseWindow
     void RefreshWidgets()
     {
         // Clamped so streaks beyond ten days stay on the last entry.
-        int rewardIId = Mathf.Clamp(GameController.instance._dataManager.dailyReward.rewardsInRow, 0, dailyRewards.Length - 1);
+        int currentDay = Mathf.Clamp(GameController.instance._dataManager.dailyReward.rewardsInRow, 0, dailyRewards.Length - 1);
 
         // Only active widgets are visited, so the current reward and the fly-from point come only
         // from visible days.
@@ -73,22 +73,22 @@ public class UIDailyReward : UIBaseWindow
                 dailyRewards[rewardWidget.day].rewardValue = GameController.instance._dataManager.coinsPS * 60 * 10;
             }
 
-            if (rewardIId == rewardWidget.day)
+            if (currentDay == rewardWidget.day)
             {
                 currentReward = dailyRewards[rewardWidget.day];
                 fromPos = rewardWidget.transform.position;
             }
 
-            rewardWidget.frame_ac.SetActive(rewardIId == rewardWidget.day);
+            rewardWidget.frame_ac.SetActive(currentDay == rewardWidget.day);
             rewardWidget.frame_in.SetActive(!rewardWidget.frame_ac.activeSelf);
-            rewardWidget.checkMark.SetActive(rewardWidget.day < rewardIId);
+            rewardWidget.checkMark.SetActive(rewardWidget.day < currentDay);
             rewardWidget.dayText.text = Localizator.GetLoc("sys_day") + " " + (rewardWidget.day + 1).ToString();
             rewardWidget.dayText.color = rewardWidget.colorTaken;
-            if (rewardWidget.day == rewardIId)
+            if (rewardWidget.day == currentDay)
             {
                 rewardWidget.dayText.color = rewardWidget.colorCurrent;
             }
-            if (rewardWidget.day > rewardIId)
+            if (rewardWidget.day > currentDay)
             {
                 rewardWidget.dayText.color = rewardWidget.colorNext;
             }
@@ -147,14 +147,14 @@ public class UIDailyReward : UIBaseWindow
     {
         // At most 15 icons fly regardless of the amount; 500 vault gems still shows 15.
         float rewardcount = Mathf.Clamp(currentReward.rewardValue, 0f, 15f);
-        Vector2 tapos = GameController.instance._uiIngame.gemObject.transform.position;
+        Vector2 targetPos = GameController.instance._uiIngame.gemObject.transform.position;
         if (currentReward.rewardType == DailyRewardType.coins)
         {
-            tapos = GameController.instance._uiIngame.coinObject.transform.position;
+            targetPos = GameController.instance._uiIngame.coinObject.transform.position;
         }
         if (currentReward.rewardType == DailyRewardType.gemvault)
         {
-            tapos = GameController.instance._uiIngame.dnaBankGemTarget.transform.position;
+            targetPos = GameController.instance._uiIngame.dnaBankGemTarget.transform.position;
         }
 
         for (int i = 0; i < rewardcount; i++)
@@ -170,7 +170,7 @@ public class UIDailyReward : UIBaseWindow
             fxInstance.gameObject.SetActive(false);
             fxInstance.transform.position = fromPos;
             // Start times are spread over one second in total: i / count.
-            fxInstance.transform.DOMove(tapos, 0.75f).SetDelay(i * (1f / rewardcount)).SetEase(Ease.OutQuad).OnComplete(() =>
+            fxInstance.transform.DOMove(targetPos, 0.75f).SetDelay(i * (1f / rewardcount)).SetEase(Ease.OutQuad).OnComplete(() =>
             {
                 Destroy(fxInstance);
             }).OnStart(() =>

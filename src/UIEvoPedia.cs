@@ -17,9 +17,9 @@ public class UIEvoPedia : UIBaseWindow
     public void RefreshWidgets()
     {
 		// Includes inactive widgets so that every entry is updated.
-		foreach (UIEvopediaWidget buyEvoWidget in evoContainer.GetComponentsInChildren(typeof(UIEvopediaWidget), true))
+		foreach (UIEvopediaWidget evopediaWidget in evoContainer.GetComponentsInChildren(typeof(UIEvopediaWidget), true))
 		{
-			buyEvoWidget.RefreshWidget();
+			evopediaWidget.RefreshWidget();
 		}
     }
 }

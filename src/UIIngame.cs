@@ -167,24 +167,24 @@ public class UIIngame : MonoBehaviour
         {
             for (int i = 0; i < _gameController._dataManager.maxCreaturesNum; i++)
             {
-                var temp = _gameController.creaturesArray[j, i];
-                if (temp != null)
+                var creature = _gameController.creaturesArray[j, i];
+                if (creature != null)
                 {
-                    var mover = temp.GetComponent<CreatureMover>();
+                    var mover = creature.GetComponent<CreatureMover>();
                     // Gold DNA adds a percentage on top: a creature at 10 CPS with goldDNAActive 1
                     // and a total multiplier of 50 counts as 15.
                     cpsCurrent += mover.CPScurrent + ((mover.CPScurrent * _gameController._dataManager.goldDNAActive * (_gameController.GOLD_DNA_MULTIPLIER + PersistentDataManager.Instance.upgradesData.upgradeDNABonus)) / 100f);
                 }
-                temp = _gameController.creaturesArrayCulture[j, i];
-                if (temp != null)
+                creature = _gameController.creaturesArrayCulture[j, i];
+                if (creature != null)
                 {
-                    var mover = temp.GetComponent<CreatureMover>();
+                    var mover = creature.GetComponent<CreatureMover>();
                     cpsCurrent += mover.CPScurrent + ((mover.CPScurrent * _gameController._dataManager.goldDNAActive * (_gameController.GOLD_DNA_MULTIPLIER + PersistentDataManager.Instance.upgradesData.upgradeDNABonus)) / 100f);
                 }
-                temp = _gameController.creaturesArrayWar[j, i];
-                if (temp != null)
+                creature = _gameController.creaturesArrayWar[j, i];
+                if (creature != null)
                 {
-                    var mover = temp.GetComponent<CreatureMover>();
+                    var mover = creature.GetComponent<CreatureMover>();
                     cpsCurrent += mover.CPScurrent + ((mover.CPScurrent * _gameController._dataManager.goldDNAActive * (_gameController.GOLD_DNA_MULTIPLIER + PersistentDataManager.Instance.upgradesData.upgradeDNABonus)) / 100f);
                 }
             }

@@ -24,7 +24,7 @@ public class UINewEvo : UIBaseWindow
 	public Sprite[] evoImagesWar;
 	public float valTo;
 	public int evoWorld;
-	private int whatLevel;
+	private int shownLevel;
 	private int gemReward;
 
 	/// <summary>
@@ -34,7 +34,7 @@ public class UINewEvo : UIBaseWindow
 	public void SetImage(int level)
 	{
 		gemFrame.SetActive(level > 1);
-		whatLevel = level;
+		shownLevel = level;
 		newWorldFx.SetActive(false);
 
 		evoImage.sprite = evoImages[level - 1];
@@ -122,7 +122,7 @@ public class UINewEvo : UIBaseWindow
 	{
 		// At these levels the rate prompt shows while its flag is unset; the window is hidden
 		// either way below.
-		if (whatLevel == 14 || whatLevel == 20 || whatLevel == 26 || whatLevel == 32 || whatLevel == 38)
+		if (shownLevel == 14 || shownLevel == 20 || shownLevel == 26 || shownLevel == 32 || shownLevel == 38)
 		{
 			if (!GameController.instance._dataManager.isRateUs)
 			{
@@ -132,7 +132,7 @@ public class UINewEvo : UIBaseWindow
 
 		}
 
-		if (whatLevel == 4)
+		if (shownLevel == 4)
 		{
 			if (PersistentDataManager.Instance.tutorialStep == TutorialStep.beforeClickShop)
 			{

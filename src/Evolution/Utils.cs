@@ -24,15 +24,15 @@ namespace Evolution {
         {
             string[] suffix = { "", "K", "M", "B", "T", "Q", "Qi", "Sx", "Sp", "Oc", "No", "Dec", "Udc", "Ddc" };
             int i = 0;
-            float roundedNumer = number;
-            while (roundedNumer >= 1000)
+            float roundedNumber = number;
+            while (roundedNumber >= 1000)
             {
-                roundedNumer /= 1000;
+                roundedNumber /= 1000;
                 i++;
             }
             if (number >= 100000)
             {
-                return roundedNumer.ToString("F2").TrimEnd('0').TrimEnd('.') + suffix[i];
+                return roundedNumber.ToString("F2").TrimEnd('0').TrimEnd('.') + suffix[i];
             }
             else if (number > 1000)
             {
@@ -81,9 +81,9 @@ namespace Evolution {
         /// <summary>
         /// True for multiples of 6 from 6 to 42, the last level of each six-level world.
         /// </summary>
-        public static bool IsCreatureLastInWorld(int num)
+        public static bool IsCreatureLastInWorld(int creatureLevel)
         {
-            if(num == 6 || num == 12 || num == 18 ||num == 24 || num == 30 ||num == 36 || num == 42)
+            if(creatureLevel == 6 || creatureLevel == 12 || creatureLevel == 18 ||creatureLevel == 24 || creatureLevel == 30 ||creatureLevel == 36 || creatureLevel == 42)
                 return true;
             else
                 return false;
@@ -92,9 +92,9 @@ namespace Evolution {
         /// <summary>
         /// True for 1 + 6k up to 43, the first level of each six-level world.
         /// </summary>
-        public static bool IsCreatureFirstInWorld(int num)
+        public static bool IsCreatureFirstInWorld(int creatureLevel)
         {
-            if(num == 1 || num == 7 || num == 13 || num == 19 || num == 25 || num == 31 || num == 37 || num == 43)
+            if(creatureLevel == 1 || creatureLevel == 7 || creatureLevel == 13 || creatureLevel == 19 || creatureLevel == 25 || creatureLevel == 31 || creatureLevel == 37 || creatureLevel == 43)
                 return true;
             else
                 return false;
