@@ -825,12 +825,7 @@ public class GameController : MonoBehaviour {
                         PersistentDataManager.Instance.questData.evosMerged++;
                         QuestManager.instance.RefreshValues();
                         SpawnCreature(creatureLevel + 1, fuseCoords, -1, BranchType.science);
-                        // The merge and fuse tasks count it; checked after the spawn, so the income task sees the new income.
-                        PersistentDataManager.Instance.taskData.evosMerged++;
-                        if (creatureLevel == PersistentDataManager.Instance.taskData.evosToFuseLevel) {
-                            PersistentDataManager.Instance.taskData.evosFused++;
-                        }
-                        UITask.instance.RefreshValues();
+                        CountMergeTask(creatureLevel);
                         AddToGemVault(fuseCoords);
 
                         if (PersistentDataManager.Instance.worldData[0].creaturesNum < PersistentDataManager.Instance.maxCreaturesNum) {
@@ -967,11 +962,7 @@ public class GameController : MonoBehaviour {
                             PersistentDataManager.Instance.questData.evosMerged++;
                             QuestManager.instance.RefreshValues();
                             SpawnCreature(creatureLevel + 1, fuseCoords, -1, PersistentDataManager.Instance.currentBranch);
-                            PersistentDataManager.Instance.taskData.evosMerged++;
-                            if (creatureLevel == PersistentDataManager.Instance.taskData.evosToFuseLevel) {
-                                PersistentDataManager.Instance.taskData.evosFused++;
-                            }
-                            UITask.instance.RefreshValues();
+                            CountMergeTask(creatureLevel);
                             AddToGemVault(fuseCoords);
 
                             if (PersistentDataManager.Instance.worldData[0].creaturesNum < PersistentDataManager.Instance.maxCreaturesNum) {
@@ -983,6 +974,15 @@ public class GameController : MonoBehaviour {
                 }
             }
         }
+    }
+
+    // The merge and fuse tasks count a merge; called after the spawn, so the income task sees the new income.
+    void CountMergeTask(int creatureLevel) {
+        PersistentDataManager.Instance.taskData.evosMerged++;
+        if (creatureLevel == PersistentDataManager.Instance.taskData.evosToFuseLevel) {
+            PersistentDataManager.Instance.taskData.evosFused++;
+        }
+        UITask.instance.RefreshValues();
     }
 
     void AddToGemVault(Vector2 creaturePos) {
